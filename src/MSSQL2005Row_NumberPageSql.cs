@@ -1,0 +1,39 @@
+using System;
+using System.Text;
+
+namespace Wolf.Pager
+{
+    public class MSSQL2005Row_NumberPageSql:PageSqlBase
+    {
+
+        /// <summary>
+        /// 获得ms sql 2005 的分页sql 语句
+        /// </summary>
+        /// <returns></returns>
+        public override string GetSql()
+        {
+            if (!(PageInfo != null && SearchInfo != null))
+            {
+                throw new ArgumentNullException("Page信息和Search信息不能为空!");
+            }
+
+            int bigrow = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1) + 1;
+            int smallrow = this.PageInfo.PageSize * this.PageInfo.CurrentPage;
+            StringBuilder sb = new StringBuilder();
+            sb.AppendFormat(format1,
+                this.SearchInfo.QueryField,
+                (this.SearchInfo.OrderExpress != null && this.SearchInfo.OrderExpress.Count > 0) ?"ORDER BY "+this.SearchInfo.OrderExpress :"",
+                this.SearchInfo.TableName,
+                bigrow,
+                smallrow,
+                string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "WHERE " + this.SearchInfo.WhereExpress);
+            return sb.ToString();
+        }
+
+        string format1 = @"SELECT {0} FROM 
+(SELECT ROW_NUMBER() OVER ({1}) as  RowNumber,{0} FROM {2}
+{5}
+) temp
+WHERE RowNumber BETWEEN {3} AND {4} ";
+    }
+}
