@@ -30,6 +30,10 @@ namespace Wolf.Pager
                 this.SearchInfo.OrderExpress.Count < 1 ||
                 this.SearchInfo.OrderExpress[this.SearchInfo.UniqueFieldCollection[0].Name] == null)
             {
+                if (this.SearchInfo.OrderExpress == null)
+                {
+                    this.SearchInfo.OrderExpress = new OrderExpress();
+                }
                 //构造排序条件
                 this.SearchInfo.OrderExpress.Add(this.SearchInfo.UniqueFieldCollection[0].Name);
             }
