@@ -78,7 +78,7 @@ namespace Wolf.Pager
         /// <returns></returns>
         public int NextPage
         {
-            get { return (CurrentPage < PageCount) ? CurrentPage++ : PageCount; }
+            get { return (CurrentPage < PageCount) ? ++CurrentPage : PageCount; }
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Wolf.Pager
         /// <returns></returns>
         public int PrePage
         {
-            get { return (CurrentPage > 1) ? CurrentPage-- : 1; }
+            get { return (CurrentPage > 1) ? --CurrentPage : 1; }
         }
 
         /// <summary>
