@@ -88,7 +88,7 @@ namespace Wolf.Pager
                 //确保所有的派生类中利用Assembly实例化都是这个类型的
                 if (!ff.IsAbstract && !ff.IsInterface && typeof(PageSqlBase).IsAssignableFrom(ff))
                 {
-                    PageSqlBase dd = ab.CreateInstance(name + "." + type) as PageSqlBase;
+                    PageSqlBase dd = ab.CreateInstance(ff.FullName) as PageSqlBase;
                     ht.Add(key, dd);
                     return dd;
                 }
