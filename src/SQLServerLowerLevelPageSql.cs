@@ -25,7 +25,7 @@ namespace Wolf.Pager
         protected virtual PageSqlBase PageSqlChoise()
         { 
             //不存在唯一主键的的情况下采用TOP not in方法只存在在索引数据库存，目前采用前多关键字段排序的方法
-            if (this.SearchInfo.UniqueFieldCollection != null)
+            if (this.SearchInfo.UniqueFieldCollection != null && this.SearchInfo.UniqueFieldCollection.Count > 0)
             {
                 //存在一个关键字段时的处理情况
                 if (this.SearchInfo.UniqueFieldCollection.Count == 1)
