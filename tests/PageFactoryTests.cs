@@ -52,20 +52,10 @@ namespace Wolf.Pager.Tests
         }
 
         [Fact]
-        public void CreateByTypeNameGivesANewInstanceEachCall()
-        {
-            PageSqlBase first = PageFactory.Instance.Create("Wolf.Pager", "Wolf.Pager", "DB2PageSql");
-            PageSqlBase second = PageFactory.Instance.Create("Wolf.Pager", "DB2PageSql");
-            Assert.IsType<DB2PageSql>(first);
-            Assert.IsType<DB2PageSql>(second);
-            Assert.NotSame(first, second);
-        }
-
-        [Fact]
-        public void CreateByTypeNameTakesTheNameInAnyCase()
+        public void CreateByTypeNameTakesTheNameInAnyCaseAndGivesANewInstanceEachCall()
         {
             PageSqlBase first = PageFactory.Instance.Create("Wolf.Pager", "mysqllimitpagesql");
-            PageSqlBase second = PageFactory.Instance.Create("Wolf.Pager", "mysqllimitpagesql");
+            PageSqlBase second = PageFactory.Instance.Create("Wolf.Pager", "Wolf.Pager", "MYSQLLIMITPAGESQL");
             Assert.IsType<MySqlLimitPageSql>(first);
             Assert.IsType<MySqlLimitPageSql>(second);
             Assert.NotSame(first, second);

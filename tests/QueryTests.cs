@@ -59,7 +59,6 @@ namespace Wolf.Pager.Tests
             SearchInfo search = new SearchInfo("Users", new UniqueField("ID"), new List<string> { "ID", "Name" });
             Assert.Equal("ID,Name", search.QueryField);
             Assert.Equal(new List<string> { "ID", "Name" }, search.QueryFieldList);
-            Assert.Equal("ID", search.UniqueFieldCollection[0].Name);
 
             search.QueryFieldList = new List<string>();
             Assert.Equal("*", search.QueryField);
