@@ -22,7 +22,7 @@ namespace Wolf.Pager
             StringBuilder sb = new StringBuilder();
             sb.AppendFormat(format1,
                 this.SearchInfo.QueryField,
-                (this.SearchInfo.OrderExpress != null && this.SearchInfo.OrderExpress.Count > 0) ?"ORDER BY "+this.SearchInfo.OrderExpress :"",
+                (this.SearchInfo.OrderExpress != null && this.SearchInfo.OrderExpress.Count > 0) ?"ORDER BY "+this.SearchInfo.OrderExpress :"ORDER BY "+string.Join(",", this.SearchInfo.UniqueFieldCollection),
                 this.SearchInfo.TableName,
                 bigrow,
                 smallrow,

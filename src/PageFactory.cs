@@ -14,7 +14,7 @@ namespace Wolf.Pager
 
         private PageFactory()
         {
-            ht = new Hashtable();
+            ht = Hashtable.Synchronized(new Hashtable());
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Wolf.Pager
                 if (!ff.IsAbstract && !ff.IsInterface && typeof(PageSqlBase).IsAssignableFrom(ff))
                 {
                     PageSqlBase dd = ab.CreateInstance(ff.FullName) as PageSqlBase;
-                    ht.Add(key, dd);
+                    ht[key] = dd;
                     return dd;
                 }
                 else
