@@ -40,8 +40,9 @@ namespace Wolf.Pager
             else
             {
                 //如果存在排序字段,那么将该排序放到首位,使用首个表达式进行排序和比较
-                this.SearchInfo.OrderExpress.Insert(0,
-                    this.SearchInfo.OrderExpress[this.SearchInfo.UniqueFieldCollection[0].Name]);
+                OrderField ofTmp = this.SearchInfo.OrderExpress[this.SearchInfo.UniqueFieldCollection[0].Name];
+                this.SearchInfo.OrderExpress.Remove(ofTmp);
+                this.SearchInfo.OrderExpress.Insert(0, ofTmp);
             }
 
             page = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1);
@@ -65,7 +66,7 @@ namespace Wolf.Pager
                     this.SearchInfo.OrderExpress[0] == null ? "" : "ORDER BY " + this.SearchInfo.OrderExpress[0],
                     string.IsNullOrEmpty(this.SearchInfo.WhereExpress)
                         ? ""
-                        : this.SearchInfo.WhereExpress + " AND ",
+                        : "(" + this.SearchInfo.WhereExpress + ") AND ",
                     string.IsNullOrEmpty(this.SearchInfo.WhereExpress)
                         ? ""
                         : "WHERE " + this.SearchInfo.WhereExpress,

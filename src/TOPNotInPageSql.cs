@@ -43,7 +43,7 @@ namespace Wolf.Pager
                 bigrow,
                 string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "WHERE " + this.SearchInfo.WhereExpress,
                 order,
-                string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "AND " + this.SearchInfo.WhereExpress
+                string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "AND (" + this.SearchInfo.WhereExpress + ")"
                 );
             return sb.ToString();
         }

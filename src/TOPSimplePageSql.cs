@@ -16,7 +16,7 @@ namespace Wolf.Pager
 
         //-----------与SQL2005分页版本一致的SQL2000的查询-------SQL2000------- 
         string format1= "SELECT TOP {0} @ID={1} FROM {2} {3}  {4}";
-        string format2= "SELECT TOP {0} {1} FROM {2} WHERE {3}>=@ID {4} {5}";
+        string format2= "SELECT TOP {0} {1} FROM {2} WHERE {3}{6}@ID {4} {5}";
         string format3="DECLARE @ID {0}";
 
         public override string GetSql()
@@ -28,7 +28,7 @@ namespace Wolf.Pager
             StringBuilder sb = new StringBuilder();
             string where = string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "WHERE " + this.SearchInfo.WhereExpress;
             string order = this.SearchInfo.OrderExpress == null || this.SearchInfo.OrderExpress.Count < 1
-                               ? ""
+                               ? "ORDER BY " + this.SearchInfo.UniqueFieldCollection[0].Name + " ASC"
                                : "ORDER BY " +
                                  (this.SearchInfo.OrderExpress[this.SearchInfo.UniqueFieldCollection[0].Name] == null
                                       ? this.SearchInfo.UniqueFieldCollection[0].Name + " ASC"
@@ -48,7 +48,8 @@ namespace Wolf.Pager
             sb.AppendFormat(this.format2, this.PageInfo.PageSize,
                 this.SearchInfo.QueryField, this.SearchInfo.TableName,
                 this.SearchInfo.UniqueFieldCollection[0].Name,
-                string.IsNullOrEmpty(where) ? "" : "AND " + this.SearchInfo.WhereExpress, order);
+                string.IsNullOrEmpty(where) ? "" : "AND (" + this.SearchInfo.WhereExpress + ")", order,
+                order.EndsWith(" DESC") ? "<=" : ">=");
 
             return sb.Append(";").ToString();
         }

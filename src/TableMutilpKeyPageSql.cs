@@ -34,7 +34,7 @@ namespace Wolf.Pager
                 (this.SearchInfo.OrderExpress != null && this.SearchInfo.OrderExpress.Count > 0) ? "ORDER BY " + this.SearchInfo.OrderExpress : "",
                 this.SearchInfo.QueryField,
                 GetEistsSql(this.SearchInfo.UniqueFieldCollection),
-                string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : " AND "+ this.SearchInfo.WhereExpress);
+                string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : " AND ("+ this.SearchInfo.WhereExpress + ")");
             return sb.ToString();
         }
 

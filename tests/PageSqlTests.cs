@@ -81,9 +81,12 @@ namespace Wolf.Pager.Tests
         [Fact]
         public void SqlServer2000PageWithOneKeyAndNoOrderComparesWithMax()
         {
-            Assert.Equal("SELECT TOP 10 * FROM Users\r\nWHERE Age > 20 AND  ID  >  (SELECT  MAX (ID) FROM \r\n"
-                + "(SELECT TOP 20 ID FROM Users WHERE Age > 20 ORDER BY ID ASC ) AS temp ) \r\nORDER BY ID ASC ",
-                Sql(DataBaseType.SQLServerLowerLevel, Users(false), new PageInfo(25, 10, 3)));
+            SearchInfo search = Users(false);
+            string sql = "SELECT TOP 10 * FROM Users\r\nWHERE (Age > 20) AND  ID  >  (SELECT  MAX (ID) FROM \r\n"
+                + "(SELECT TOP 20 ID FROM Users WHERE Age > 20 ORDER BY ID ASC ) AS temp ) \r\nORDER BY ID ASC ";
+            Assert.Equal(sql, Sql(DataBaseType.SQLServerLowerLevel, search, new PageInfo(25, 10, 3)));
+            Sql(DataBaseType.SQLServerLowerLevel, search, new PageInfo(25, 10, 3));
+            Assert.Equal(sql, Sql(DataBaseType.SQLServerLowerLevel, search, new PageInfo(25, 10, 3)));
         }
 
         /// <summary>
@@ -158,7 +161,7 @@ namespace Wolf.Pager.Tests
         public void TopNotInPageSkipsTheRowsBefore()
         {
             Assert.Equal("SELECT TOP 5 * FROM Users \nWHERE (ID NOT IN (SELECT TOP 20 ID FROM Users \nWHERE Age > 20\n"
-                + "ORDER BY ID ASC\n))\nAND Age > 20\nORDER BY ID ASC",
+                + "ORDER BY ID ASC\n))\nAND (Age > 20)\nORDER BY ID ASC",
                 Sql(new TOPNotInPageSql(), Users(false), new PageInfo(25, 10, 3)));
         }
 
@@ -166,8 +169,13 @@ namespace Wolf.Pager.Tests
         public void TopSimplePageStartsAtTheKeyInAnIdVariable()
         {
             Assert.Equal("DECLARE @ID Int;\nSELECT TOP 21 @ID=ID FROM Users WHERE Age > 20  ORDER BY ID ASC;\n"
-                + "SELECT TOP 10 * FROM Users WHERE ID>=@ID AND Age > 20 ORDER BY ID ASC;",
-                Sql(new TOPSimplePageSql(), Users(true), new PageInfo(25, 10, 3)).Replace("\r\n", "\n"));
+                + "SELECT TOP 10 * FROM Users WHERE ID>=@ID AND (Age > 20) ORDER BY ID ASC;",
+                Sql(new TOPSimplePageSql(), Users(false), new PageInfo(25, 10, 3)).Replace("\r\n", "\n"));
+
+            SearchInfo search = new SearchInfo("Users", "ID");
+            search.OrderExpress = new OrderExpress();
+            search.OrderExpress.Add("ID", SortDirection.DESC);
+            Assert.EndsWith("WHERE ID<=@ID  ORDER BY ID DESC;", Sql(new TOPSimplePageSql(), search, new PageInfo(25, 10, 3)));
         }
 
         [Fact]
@@ -183,10 +191,12 @@ namespace Wolf.Pager.Tests
         [Fact]
         public void TableMultipleKeyPageJoinsTheKeysByExists()
         {
+            SearchInfo search = TwoKeys();
+            search.WhereExpress = "A = 1 OR A = 2";
             Assert.Equal("\nSET NOCOUNT ON\nDECLARE @Temp Table \n(RowNum int identity(1,1) NOT NULL,\nA Int \n,B NVarchar(400) \n);\n"
-                + "INSERT INTO @Temp(A,B)\nSELECT A,B FROM T\n ;\n\nSELECT * FROM T T1\nWHERE EXISTS(\nSELECT A,B FROM @Temp T2\n"
-                + "WHERE RowNum BETWEEN 21 AND 30\n AND T1.A = T2.A  AND T1.B = T2.B \n)\n  \n;\nSET NOCOUNT OFF\n",
-                Sql(new TableMutilpKeyPageSql(), TwoKeys(), new PageInfo(25, 10, 3)).Replace("\r\n", "\n"));
+                + "INSERT INTO @Temp(A,B)\nSELECT A,B FROM T\nWHERE A = 1 OR A = 2 ;\n\nSELECT * FROM T T1\nWHERE EXISTS(\nSELECT A,B FROM @Temp T2\n"
+                + "WHERE RowNum BETWEEN 21 AND 30\n AND T1.A = T2.A  AND T1.B = T2.B \n)\n  AND (A = 1 OR A = 2) \n;\nSET NOCOUNT OFF\n",
+                Sql(new TableMutilpKeyPageSql(), search, new PageInfo(25, 10, 3)).Replace("\r\n", "\n"));
         }
 
         [Theory]
