@@ -9,12 +9,12 @@ namespace Wolf.Pager
         /// <summary>
         /// 实例化的字典列表
         /// </summary>
-        private Hashtable ht;
+        private Hashtable instances;
 
 
         private PageFactory()
         {
-            ht = Hashtable.Synchronized(new Hashtable());
+            this.instances = Hashtable.Synchronized(new Hashtable());
         }
 
         /// <summary>
@@ -49,14 +49,14 @@ namespace Wolf.Pager
                 {
                     //nothing to do
                 }
-                string nallsp = System.Configuration.ConfigurationManager.AppSettings["Assembly"].ToString();
-                string dllsp = System.Configuration.ConfigurationManager.AppSettings["NameSpace"] == null ? System.Configuration.ConfigurationManager.AppSettings["Assembly"].ToString() : System.Configuration.ConfigurationManager.AppSettings["NameSpace"];
-                string tyesp = System.Configuration.ConfigurationManager.AppSettings["Type"].ToString();
-                if (string.IsNullOrEmpty(nallsp) || string.IsNullOrEmpty(tyesp))
+                string assembly = System.Configuration.ConfigurationManager.AppSettings["Assembly"].ToString();
+                string nameSpace = System.Configuration.ConfigurationManager.AppSettings["NameSpace"] == null ? System.Configuration.ConfigurationManager.AppSettings["Assembly"].ToString() : System.Configuration.ConfigurationManager.AppSettings["NameSpace"];
+                string type = System.Configuration.ConfigurationManager.AppSettings["Type"].ToString();
+                if (string.IsNullOrEmpty(assembly) || string.IsNullOrEmpty(type))
                 {
                     throw new InvalidOperationException("没有配置PageSql节");
                 }
-                return Create(nallsp, dllsp, tyesp);
+                return Create(assembly, nameSpace, type);
             }
             catch (NullReferenceException)
             {
@@ -74,23 +74,22 @@ namespace Wolf.Pager
             string key = (dll + "$" + name + "." + type).ToLower();
 
 
-            if (ht.ContainsKey(key) && ht[key] != null)
+            if (this.instances.ContainsKey(key) && this.instances[key] != null)
             {
-                Type tps = ht[key].GetType();
-                object ob= tps.Assembly.CreateInstance(tps.FullName, true);
-                return ob as PageSqlBase;
+                Type cachedType = this.instances[key].GetType();
+                return cachedType.Assembly.CreateInstance(cachedType.FullName, true) as PageSqlBase;
             }
             else
             {
                 //加载Assembly
-                Assembly ab = Assembly.Load(dll);
-                Type ff = ab.GetType(name + "." + type,true,true);
+                Assembly assembly = Assembly.Load(dll);
+                Type pageSqlType = assembly.GetType(name + "." + type,true,true);
                 //确保所有的派生类中利用Assembly实例化都是这个类型的
-                if (!ff.IsAbstract && !ff.IsInterface && typeof(PageSqlBase).IsAssignableFrom(ff))
+                if (!pageSqlType.IsAbstract && !pageSqlType.IsInterface && typeof(PageSqlBase).IsAssignableFrom(pageSqlType))
                 {
-                    PageSqlBase dd = ab.CreateInstance(ff.FullName) as PageSqlBase;
-                    ht[key] = dd;
-                    return dd;
+                    PageSqlBase pageSql = assembly.CreateInstance(pageSqlType.FullName) as PageSqlBase;
+                    this.instances[key] = pageSql;
+                    return pageSql;
                 }
                 else
                 {
