@@ -16,15 +16,15 @@ namespace Wolf.Pager
             {
                 throw new ArgumentNullException("Page信息和Search信息不能为空!");
             }
-            int bigrow = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1) + 1;
-            int smallrow = this.PageInfo.PageSize * this.PageInfo.CurrentPage;
+            int firstRow = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1) + 1;
+            int lastRow = this.PageInfo.PageSize * this.PageInfo.CurrentPage;
             StringBuilder sb = new StringBuilder();
             sb.AppendFormat(format1,
                 this.SearchInfo.QueryField,
                 (this.SearchInfo.OrderExpress != null && this.SearchInfo.OrderExpress.Count > 0) ? "ORDER BY " + this.SearchInfo.OrderExpress:"" ,
                 this.SearchInfo.TableName,
-                bigrow,
-                smallrow,
+                firstRow,
+                lastRow,
                 string.IsNullOrEmpty(this.SearchInfo.WhereExpress)? "" : "WHERE "+this.SearchInfo.WhereExpress);
             return sb.ToString();
         }

@@ -19,13 +19,12 @@ namespace Wolf.Pager
             }
 
             StringBuilder sb = new StringBuilder();
-            int page = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1);
-            int pages = this.PageInfo.PageSize;
+            int offset = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1);
             sb.AppendFormat(this.format1, this.SearchInfo.QueryField, this.SearchInfo.TableName,
                 string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : " WHERE " + this.SearchInfo.WhereExpress,
                 this.SearchInfo.OrderExpress != null && this.SearchInfo.OrderExpress.Count > 0
                     ? "ORDER BY " + this.SearchInfo.OrderExpress
-                    : "", page, pages);
+                    : "", offset, this.PageInfo.PageSize);
             return sb.ToString();
         }
     }

@@ -20,8 +20,7 @@ namespace Wolf.Pager
 
         public override string GetSql()
         {
-            int page;
-            int pages;
+            int offset;
             if (this.PageInfo == null || this.SearchInfo == null)
             {
                 throw new ArgumentNullException("Page信息和Search信息不能为空!");
@@ -45,8 +44,7 @@ namespace Wolf.Pager
                 this.SearchInfo.OrderExpress.Insert(0, ofTmp);
             }
 
-            page = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1);
-            pages = this.PageInfo.PageSize;
+            offset = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1);
 
             //第一页
             if (this.PageInfo.CurrentPage == 1)
@@ -60,9 +58,9 @@ namespace Wolf.Pager
             {
                 StringBuilder sb = new StringBuilder();
                 sb.AppendFormat(this.format1,
-                    pages, this.SearchInfo.QueryField, this.SearchInfo.TableName,
+                    this.PageInfo.PageSize, this.SearchInfo.QueryField, this.SearchInfo.TableName,
                     this.SearchInfo.UniqueFieldCollection[0].Name,
-                    page,
+                    offset,
                     this.SearchInfo.OrderExpress[0] == null ? "" : "ORDER BY " + this.SearchInfo.OrderExpress[0],
                     string.IsNullOrEmpty(this.SearchInfo.WhereExpress)
                         ? ""

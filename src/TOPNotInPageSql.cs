@@ -20,8 +20,8 @@ namespace Wolf.Pager
                 throw new ArgumentNullException("Page信息和Search信息不能为空!");
             }
 
-            int bigrow = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1);//索引不包含
-            int smallrow = (this.PageInfo.PageSize * this.PageInfo.CurrentPage < this.PageInfo.RecordCount) ?
+            int offset = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1);//索引不包含
+            int lastRow = (this.PageInfo.PageSize * this.PageInfo.CurrentPage < this.PageInfo.RecordCount) ?
                 this.PageInfo.PageSize * this.PageInfo.CurrentPage :
                 this.PageInfo.RecordCount;
             string order = "";
@@ -36,11 +36,11 @@ namespace Wolf.Pager
             }
             StringBuilder sb = new StringBuilder();
             sb.AppendFormat(format1,
-                smallrow - bigrow,
+                lastRow - offset,
                 this.SearchInfo.QueryField,
                 this.SearchInfo.TableName,
                 this.SearchInfo.UniqueFieldCollection[0].Name,
-                bigrow,
+                offset,
                 string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "WHERE " + this.SearchInfo.WhereExpress,
                 order,
                 string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "AND (" + this.SearchInfo.WhereExpress + ")"

@@ -26,15 +26,15 @@ namespace Wolf.Pager
                 throw new ArgumentNullException("必须具有单一主键新式！");
             }
 
-            int bigrow = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1) + 1;
-            int smallrow = this.PageInfo.PageSize * this.PageInfo.CurrentPage;
+            int firstRow = this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1) + 1;
+            int lastRow = this.PageInfo.PageSize * this.PageInfo.CurrentPage;
             StringBuilder sb = new StringBuilder();
             sb.AppendFormat(format1,
                 GetTempColumnDDL(this.SearchInfo.UniqueFieldCollection[0]),
                 this.SearchInfo.QueryField,
                 this.SearchInfo.TableName,
-                bigrow,
-                smallrow,
+                firstRow,
+                lastRow,
                 string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "WHERE " + this.SearchInfo.WhereExpress,
                 (this.SearchInfo.OrderExpress != null && this.SearchInfo.OrderExpress.Count > 0) ? "ORDER BY " + this.SearchInfo.OrderExpress : "",
                 this.SearchInfo.UniqueFieldCollection[0].Name);
