@@ -17,7 +17,7 @@ namespace Wolf.Pager
         {
             if (this.Count < 1) return "";
 
-            System.Text.StringBuilder sb = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             foreach (OrderField of in this)
             {
                 sb.Append(of.ToString() + " ,");
@@ -33,7 +33,7 @@ namespace Wolf.Pager
         public string ToReverseString()
         {
             if (this.Count < 1) return "";
-            System.Text.StringBuilder sb = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             foreach (OrderField of in this)
             {
                 sb.Append(of.ToReverseString() + " ,");

@@ -21,7 +21,7 @@ namespace Wolf.Pager
                 throw new ArgumentNullException("Page信息和Search信息不能为空!");
             }
 
-            if ((SearchInfo.OrderExpress == null))
+            if (SearchInfo.OrderExpress == null)
             {
                SearchInfo.OrderExpress = new OrderExpress();
             }
@@ -39,12 +39,11 @@ namespace Wolf.Pager
             }
 
             StringBuilder sb = new StringBuilder();
-            string sortfield = GetOrderField();
             sb.AppendFormat(format1,
                 this.SearchInfo.QueryField,
                 this.SearchInfo.TableName,
                 this.SearchInfo.UniqueFieldCollection[0].Name,
-                sortfield,
+                this.GetOrderField(),
                 this.SearchInfo.OrderExpress,
                 this.SearchInfo.OrderExpress.ToReverseString(),
                 (this.PageInfo.CurrentPage!=this.PageInfo.PageCount || this.PageInfo.RecordCount % this.PageInfo.PageSize == 0)?

@@ -40,7 +40,7 @@ namespace Wolf.Pager
             sb.AppendLine();
 
             sb.AppendFormat(this.format1, this.PageInfo.PageSize * (this.PageInfo.CurrentPage - 1) + 1,
-                            this.SearchInfo.UniqueFieldCollection[0].Name, this.SearchInfo.TableName, @where, order);
+                            this.SearchInfo.UniqueFieldCollection[0].Name, this.SearchInfo.TableName, where, order);
 
             sb.Append(";");
             sb.AppendLine();

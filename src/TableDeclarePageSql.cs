@@ -41,10 +41,10 @@ namespace Wolf.Pager
             return sb.ToString();
         }
 
-        private string GetTempColumnDDL(UniqueField collection)
+        private string GetTempColumnDDL(UniqueField uniqueField)
         {
             StringBuilder sb = new StringBuilder();
-            sb.AppendFormat(",{0} {1} ", collection.Name, collection.Type);
+            sb.AppendFormat(",{0} {1} ", uniqueField.Name, uniqueField.Type);
             sb.AppendLine();
             return sb.Remove(0, 1).ToString();
         }

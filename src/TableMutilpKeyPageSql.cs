@@ -33,7 +33,7 @@ namespace Wolf.Pager
                 string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : "WHERE " + this.SearchInfo.WhereExpress,
                 (this.SearchInfo.OrderExpress != null && this.SearchInfo.OrderExpress.Count > 0) ? "ORDER BY " + this.SearchInfo.OrderExpress : "",
                 this.SearchInfo.QueryField,
-                GetEistsSql(this.SearchInfo.UniqueFieldCollection),
+                GetExistsSql(this.SearchInfo.UniqueFieldCollection),
                 string.IsNullOrEmpty(this.SearchInfo.WhereExpress) ? "" : " AND ("+ this.SearchInfo.WhereExpress + ")");
             return sb.ToString();
         }
@@ -50,7 +50,7 @@ namespace Wolf.Pager
         }
 
 
-        private string GetEistsSql(UniqueFieldCollection collection)
+        private string GetExistsSql(UniqueFieldCollection collection)
         {
             List<string> l = new List<string>();
             foreach (UniqueField uf in collection)
