@@ -22,8 +22,8 @@ namespace Wolf.Pager
 
         public string Filed
         {
-            get { return field; }
-            set { field = value; }
+            get { return this.field; }
+            set { this.field = value; }
         }
 
         public SortDirection SortDirection
