@@ -62,7 +62,6 @@ namespace Wolf.Pager
         /// <param name="query"></param>
         public SearchInfo(string table, UniqueFieldCollection unique, string query)
         {
-            this.UniqueFieldCollection = new UniqueFieldCollection();
             this.TableName = table;
             this.UniqueFieldCollection = unique;
             this.QueryField = string.IsNullOrEmpty(query) ? "*" : query;
