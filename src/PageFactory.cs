@@ -50,7 +50,7 @@ namespace Wolf.Pager
                     //nothing to do
                 }
                 string assembly = System.Configuration.ConfigurationManager.AppSettings["Assembly"].ToString();
-                string nameSpace = System.Configuration.ConfigurationManager.AppSettings["NameSpace"] == null ? System.Configuration.ConfigurationManager.AppSettings["Assembly"].ToString() : System.Configuration.ConfigurationManager.AppSettings["NameSpace"];
+                string nameSpace = System.Configuration.ConfigurationManager.AppSettings["NameSpace"] ?? assembly;
                 string type = System.Configuration.ConfigurationManager.AppSettings["Type"].ToString();
                 if (string.IsNullOrEmpty(assembly) || string.IsNullOrEmpty(type))
                 {
